@@ -80,6 +80,8 @@ namespace pk
                 proc.StartInfo.Arguments = "";
                 proc.StartInfo.RedirectStandardOutput = true;
                 proc.Start();
+                // Reading the output to its end keeps a full pipe from stopping the batch.
+                proc.StandardOutput.ReadToEnd();
                 // Waiting keeps the form alive until Ghostscript has finished writing the PDF.
                 proc.WaitForExit();
                 this.Dispose();

@@ -82,13 +82,17 @@ namespace pk.Tests
             Assert.EndsWith(" -sOutputFile=" + PostScript + "pk.pdf " + PostScript + "pk.ps", batch);
         }
 
-        [Fact]
-        public void StartMakesAnEncryptedPdfOfTheThreeLabelsInOrder()
+        [Theory]
+        [InlineData("")]
+        // Ghostscript prints more to pk's redirected output than a pipe holds.
+        [InlineData("1 1 20000 { = } for")]
+        public void StartMakesAnEncryptedPdfOfTheThreeLabelsInOrder(string printed)
         {
             string fragments = NewFolder();
             WriteFragments(fragments);
+            File.AppendAllText(Path.Combine(fragments, "tpk1.jdoe"), printed + "\n");
 
-            Run("bash", Path.Combine(Root, "stubs/run") + " " + fragments);
+            Run("timeout", "60 bash " + Path.Combine(Root, "stubs/run") + " " + fragments);
 
             string pdf = Path.Combine(Root, "run", PostScript, "pk.pdf");
             string info = Run("pdfinfo", pdf);
