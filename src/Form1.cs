@@ -42,12 +42,12 @@ namespace pk
         /// Output folder for pk.ps, pk.bat and pk.pdf. It must match the literal paths in the batch
         /// text and in Form1_Load.
         /// </summary>
-        string patch = @"C:/xampp/htdocs/dorranex_DEVEL/PostScript/";
+        string postScriptFolder = @"C:/xampp/htdocs/dorranex_DEVEL/PostScript/";
         /// <summary>
-        /// Folder of generated text fragments. The fixed template parts come from patch2.
+        /// Folder of generated text fragments. The fixed template parts come from templateFolder.
         /// </summary>
-        string patch1 = @"C:/xampp/htdocs/dorranex_DEVEL/PostScript/tmp_jdoe/";
-        string patch2 = @"C:/xampp/htdocs/dorranex_DEVEL/PostScript/_pk/";
+        string fragmentFolder = @"C:/xampp/htdocs/dorranex_DEVEL/PostScript/tmp_jdoe/";
+        string templateFolder = @"C:/xampp/htdocs/dorranex_DEVEL/PostScript/_pk/";
 
 
 
@@ -72,7 +72,7 @@ namespace pk
 
 
             // Runs the batch written just before. Its path is a literal here and is not built from
-            // patch.
+            // postScriptFolder.
             Process proc = new Process();
                 // Redirecting output is only allowed with UseShellExecute turned off.
                 proc.StartInfo.UseShellExecute = false;
@@ -108,7 +108,7 @@ namespace pk
 
                 string text;
 
-                using (reader = new StreamReader(patch2 + @"header.ps"))
+                using (reader = new StreamReader(templateFolder + @"header.ps"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
@@ -116,21 +116,21 @@ namespace pk
                     }
                 }
 
-                using (reader = new StreamReader(patch2 + @"label.ps"))
+                using (reader = new StreamReader(templateFolder + @"label.ps"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
                         label.Add(text);
                     }
                 }
-                using (reader = new StreamReader(patch2 + @"label1.ps"))
+                using (reader = new StreamReader(templateFolder + @"label1.ps"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
                         label1.Add(text);
                     }
                 }
-                using (reader = new StreamReader(patch2 + @"label2.ps"))
+                using (reader = new StreamReader(templateFolder + @"label2.ps"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
@@ -139,7 +139,7 @@ namespace pk
                 }
 
 
-                using (reader = new StreamReader (patch1 + @"tpk1.jdoe"))
+                using (reader = new StreamReader (fragmentFolder + @"tpk1.jdoe"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
@@ -147,7 +147,7 @@ namespace pk
                     }
                 }
                 
-                using (reader = new StreamReader(patch1 + @"tpk3.jdoe"))
+                using (reader = new StreamReader(fragmentFolder + @"tpk3.jdoe"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
@@ -155,7 +155,7 @@ namespace pk
                     }
                 }
 
-                using (reader = new StreamReader(patch1 + @"text10.jdoe"))
+                using (reader = new StreamReader(fragmentFolder + @"text10.jdoe"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
@@ -163,7 +163,7 @@ namespace pk
                     }
                 }
 
-                using (reader = new StreamReader(patch1 + @"text14.jdoe"))
+                using (reader = new StreamReader(fragmentFolder + @"text14.jdoe"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
@@ -171,7 +171,7 @@ namespace pk
                     }
                 }
 
-                using (reader = new StreamReader(patch1 + @"text16.jdoe"))
+                using (reader = new StreamReader(fragmentFolder + @"text16.jdoe"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
@@ -179,7 +179,7 @@ namespace pk
                     }
                 }
 
-                using (reader = new StreamReader(patch1 + @"text19.jdoe"))
+                using (reader = new StreamReader(fragmentFolder + @"text19.jdoe"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
@@ -187,7 +187,7 @@ namespace pk
                     }
                 }
 
-                using (reader = new StreamReader(patch1 + @"text20.jdoe"))
+                using (reader = new StreamReader(fragmentFolder + @"text20.jdoe"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
@@ -195,7 +195,7 @@ namespace pk
                     }
                 }
 
-                using (reader = new StreamReader(patch1 + @"text21.jdoe"))
+                using (reader = new StreamReader(fragmentFolder + @"text21.jdoe"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
@@ -203,7 +203,7 @@ namespace pk
                     }
                 }
 
-                using (reader = new StreamReader(patch1 + @"text22.jdoe"))
+                using (reader = new StreamReader(fragmentFolder + @"text22.jdoe"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
@@ -211,7 +211,7 @@ namespace pk
                     }
                 }
 
-                using (reader = new StreamReader(patch1 + @"text23.jdoe"))
+                using (reader = new StreamReader(fragmentFolder + @"text23.jdoe"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
@@ -220,7 +220,7 @@ namespace pk
                 }
 
 
-                using (reader = new StreamReader(patch1 + @"text24.jdoe"))
+                using (reader = new StreamReader(fragmentFolder + @"text24.jdoe"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
@@ -228,7 +228,7 @@ namespace pk
                     }
                 }
 
-                using (reader = new StreamReader(patch1 + @"text25.jdoe"))
+                using (reader = new StreamReader(fragmentFolder + @"text25.jdoe"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
@@ -236,7 +236,7 @@ namespace pk
                     }
                 }
 
-                using (reader = new StreamReader(patch1 + @"text26.jdoe"))
+                using (reader = new StreamReader(fragmentFolder + @"text26.jdoe"))
                 {
                     while ((text = reader.ReadLine()) != null)
                     {
@@ -268,7 +268,7 @@ namespace pk
             {
 
                 // Replaces any earlier pk.ps. An empty list adds no lines.
-                using (StreamWriter marger = new StreamWriter(patch + @"pk.ps"))
+                using (StreamWriter marger = new StreamWriter(postScriptFolder + @"pk.ps"))
                 {
 
                     // First label: header, the tpk1 and text10 to text20 fragments, then the
@@ -380,12 +380,12 @@ namespace pk
                 }
 
                 // Replaces any earlier batch file with a single command line.
-                using (StreamWriter writer = new StreamWriter(patch + @"pk.bat"))
+                using (StreamWriter writer = new StreamWriter(postScriptFolder + @"pk.bat"))
                 {
 
                     // -dBATCH and -dNOPAUSE let Ghostscript exit without prompting. pdfwrite with
                     // -sOwnerPassword produces the protected PDF. The pk.ps and pk.pdf paths here
-                    // must stay in step with patch.
+                    // must stay in step with postScriptFolder.
                     string box1 = @"c:\xampp\htdocs\dorranex_DEVEL\PostScript\gs\gswin32c.exe -Ic:/xampp/htdocs/dorranex_DEVEL/Postscript/gs/ -dBATCH -q -dNOPAUSE -sDEVICE=pdfwrite -sOwnerPassword=OWNER_PASSWORD_PLACEHOLDER   -sOutputFile=C:/xampp/htdocs/dorranex_DEVEL/PostScript/pk.pdf C:/xampp/htdocs/dorranex_DEVEL/PostScript/pk.ps";
 
                     writer.WriteLine(box1);
