@@ -268,83 +268,83 @@ namespace pk
             {
 
                 // Replaces any earlier pk.ps. An empty list adds no lines.
-                using (StreamWriter marger = new StreamWriter(postScriptFolder + @"pk.ps"))
+                using (StreamWriter merger = new StreamWriter(postScriptFolder + @"pk.ps"))
                 {
 
                     // First label: header, the tpk1 and text10 to text20 fragments, then the
                     // label.ps body.
                     for (int i = 0; i < header.Count; i++)
                     {
-                        marger.WriteLine(header.ElementAt(i).ToString());
+                        merger.WriteLine(header.ElementAt(i).ToString());
                     }
 
                     for (int i = 0; i < input.Count; i++)
                     {
-                        marger.WriteLine(input.ElementAt(i).ToString());
+                        merger.WriteLine(input.ElementAt(i).ToString());
                     }
 
                     for (int i = 0; i < input10.Count; i++)
                     {
-                        marger.WriteLine(input10.ElementAt(i).ToString());
+                        merger.WriteLine(input10.ElementAt(i).ToString());
                     }
 
                     for (int i = 0; i < input14.Count; i++)
                     {
-                        marger.WriteLine(input14.ElementAt(i).ToString());
+                        merger.WriteLine(input14.ElementAt(i).ToString());
                     }
 
                     for (int i = 0; i < input16.Count; i++)
                     {
-                        marger.WriteLine(input16.ElementAt(i).ToString());
+                        merger.WriteLine(input16.ElementAt(i).ToString());
                     }
 
                     for (int i = 0; i < input19.Count; i++)
                     {
-                        marger.WriteLine(input19.ElementAt(i).ToString());
+                        merger.WriteLine(input19.ElementAt(i).ToString());
                     }
 
                     for (int i = 0; i < input20.Count; i++)
                     {
-                        marger.WriteLine(input20.ElementAt(i).ToString());
+                        merger.WriteLine(input20.ElementAt(i).ToString());
                         
                     }
 
                     for (int i = 0; i < label.Count; i++)
                     {
-                        marger.WriteLine(label.ElementAt(i).ToString());
+                        merger.WriteLine(label.ElementAt(i).ToString());
                     }
 
                     // Second label: header again, text21 to text24, then label1.ps.
                     for (int i = 0; i < header.Count; i++)
                     {
-                        marger.WriteLine(header.ElementAt(i).ToString());
+                        merger.WriteLine(header.ElementAt(i).ToString());
                     }
 
 
 
                     for (int i = 0; i < input21.Count; i++)
                     {
-                        marger.WriteLine(input21.ElementAt(i).ToString());
+                        merger.WriteLine(input21.ElementAt(i).ToString());
                     }
 
                     for (int i = 0; i < input22.Count; i++)
                     {
-                        marger.WriteLine(input22.ElementAt(i).ToString());
+                        merger.WriteLine(input22.ElementAt(i).ToString());
                     }
 
                     for (int i = 0; i < input23.Count; i++)
                     {
-                        marger.WriteLine(input23.ElementAt(i).ToString());
+                        merger.WriteLine(input23.ElementAt(i).ToString());
                     }
 
                     for (int i = 0; i < input24.Count; i++)
                     {
-                        marger.WriteLine(input24.ElementAt(i).ToString());
+                        merger.WriteLine(input24.ElementAt(i).ToString());
                     }
 
                     for (int i = 0; i < label1.Count; i++)
                     {
-                        marger.WriteLine(label1.ElementAt(i).ToString());
+                        merger.WriteLine(label1.ElementAt(i).ToString());
                     }
 
 
@@ -353,28 +353,28 @@ namespace pk
                     // these blocks is the order of the labels in the output.
                     for (int i = 0; i < header.Count; i++)
                     {
-                        marger.WriteLine(header.ElementAt(i).ToString());
+                        merger.WriteLine(header.ElementAt(i).ToString());
                     }
 
                     for (int i = 0; i < input25.Count; i++)
                     {
-                        marger.WriteLine(input25.ElementAt(i).ToString());
+                        merger.WriteLine(input25.ElementAt(i).ToString());
                     }
 
                     for (int i = 0; i < input26.Count; i++)
                     {
-                        marger.WriteLine(input26.ElementAt(i).ToString());
+                        merger.WriteLine(input26.ElementAt(i).ToString());
                     }
 
                     for (int i = 0; i < input1.Count; i++)
                     {
-                        marger.WriteLine(input1.ElementAt(i).ToString());
+                        merger.WriteLine(input1.ElementAt(i).ToString());
                     }
 
 
                     for (int i = 0; i < label2.Count; i++)
                     {
-                        marger.WriteLine(label2.ElementAt(i).ToString());
+                        merger.WriteLine(label2.ElementAt(i).ToString());
                     }
 
                 }
