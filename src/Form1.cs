@@ -275,76 +275,76 @@ namespace pk
                     // label.ps body.
                     for (int i = 0; i < header.Count; i++)
                     {
-                        merger.WriteLine(header.ElementAt(i).ToString());
+                        merger.WriteLine(header.ElementAt(i));
                     }
 
                     for (int i = 0; i < input.Count; i++)
                     {
-                        merger.WriteLine(input.ElementAt(i).ToString());
+                        merger.WriteLine(input.ElementAt(i));
                     }
 
                     for (int i = 0; i < input10.Count; i++)
                     {
-                        merger.WriteLine(input10.ElementAt(i).ToString());
+                        merger.WriteLine(input10.ElementAt(i));
                     }
 
                     for (int i = 0; i < input14.Count; i++)
                     {
-                        merger.WriteLine(input14.ElementAt(i).ToString());
+                        merger.WriteLine(input14.ElementAt(i));
                     }
 
                     for (int i = 0; i < input16.Count; i++)
                     {
-                        merger.WriteLine(input16.ElementAt(i).ToString());
+                        merger.WriteLine(input16.ElementAt(i));
                     }
 
                     for (int i = 0; i < input19.Count; i++)
                     {
-                        merger.WriteLine(input19.ElementAt(i).ToString());
+                        merger.WriteLine(input19.ElementAt(i));
                     }
 
                     for (int i = 0; i < input20.Count; i++)
                     {
-                        merger.WriteLine(input20.ElementAt(i).ToString());
+                        merger.WriteLine(input20.ElementAt(i));
                         
                     }
 
                     for (int i = 0; i < label.Count; i++)
                     {
-                        merger.WriteLine(label.ElementAt(i).ToString());
+                        merger.WriteLine(label.ElementAt(i));
                     }
 
                     // Second label: header again, text21 to text24, then label1.ps.
                     for (int i = 0; i < header.Count; i++)
                     {
-                        merger.WriteLine(header.ElementAt(i).ToString());
+                        merger.WriteLine(header.ElementAt(i));
                     }
 
 
 
                     for (int i = 0; i < input21.Count; i++)
                     {
-                        merger.WriteLine(input21.ElementAt(i).ToString());
+                        merger.WriteLine(input21.ElementAt(i));
                     }
 
                     for (int i = 0; i < input22.Count; i++)
                     {
-                        merger.WriteLine(input22.ElementAt(i).ToString());
+                        merger.WriteLine(input22.ElementAt(i));
                     }
 
                     for (int i = 0; i < input23.Count; i++)
                     {
-                        merger.WriteLine(input23.ElementAt(i).ToString());
+                        merger.WriteLine(input23.ElementAt(i));
                     }
 
                     for (int i = 0; i < input24.Count; i++)
                     {
-                        merger.WriteLine(input24.ElementAt(i).ToString());
+                        merger.WriteLine(input24.ElementAt(i));
                     }
 
                     for (int i = 0; i < label1.Count; i++)
                     {
-                        merger.WriteLine(label1.ElementAt(i).ToString());
+                        merger.WriteLine(label1.ElementAt(i));
                     }
 
 
@@ -353,28 +353,28 @@ namespace pk
                     // these blocks is the order of the labels in the output.
                     for (int i = 0; i < header.Count; i++)
                     {
-                        merger.WriteLine(header.ElementAt(i).ToString());
+                        merger.WriteLine(header.ElementAt(i));
                     }
 
                     for (int i = 0; i < input25.Count; i++)
                     {
-                        merger.WriteLine(input25.ElementAt(i).ToString());
+                        merger.WriteLine(input25.ElementAt(i));
                     }
 
                     for (int i = 0; i < input26.Count; i++)
                     {
-                        merger.WriteLine(input26.ElementAt(i).ToString());
+                        merger.WriteLine(input26.ElementAt(i));
                     }
 
                     for (int i = 0; i < input1.Count; i++)
                     {
-                        merger.WriteLine(input1.ElementAt(i).ToString());
+                        merger.WriteLine(input1.ElementAt(i));
                     }
 
 
                     for (int i = 0; i < label2.Count; i++)
                     {
-                        merger.WriteLine(label2.ElementAt(i).ToString());
+                        merger.WriteLine(label2.ElementAt(i));
                     }
 
                 }
