@@ -386,9 +386,9 @@ namespace pk
                     // -dBATCH and -dNOPAUSE let Ghostscript exit without prompting. pdfwrite with
                     // -sOwnerPassword produces the protected PDF. The pk.ps and pk.pdf paths here
                     // must stay in step with postScriptFolder.
-                    string box1 = @"c:\xampp\htdocs\dorranex_DEVEL\PostScript\gs\gswin32c.exe -Ic:/xampp/htdocs/dorranex_DEVEL/Postscript/gs/ -dBATCH -q -dNOPAUSE -sDEVICE=pdfwrite -sOwnerPassword=OWNER_PASSWORD_PLACEHOLDER   -sOutputFile=C:/xampp/htdocs/dorranex_DEVEL/PostScript/pk.pdf C:/xampp/htdocs/dorranex_DEVEL/PostScript/pk.ps";
+                    string command = @"c:\xampp\htdocs\dorranex_DEVEL\PostScript\gs\gswin32c.exe -Ic:/xampp/htdocs/dorranex_DEVEL/Postscript/gs/ -dBATCH -q -dNOPAUSE -sDEVICE=pdfwrite -sOwnerPassword=OWNER_PASSWORD_PLACEHOLDER   -sOutputFile=C:/xampp/htdocs/dorranex_DEVEL/PostScript/pk.pdf C:/xampp/htdocs/dorranex_DEVEL/PostScript/pk.ps";
 
-                    writer.WriteLine(box1);
+                    writer.WriteLine(command);
 
                 }
 
