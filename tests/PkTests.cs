@@ -82,15 +82,13 @@ namespace pk.Tests
             Assert.EndsWith(" -sOutputFile=" + PostScript + "pk.pdf " + PostScript + "pk.ps", batch);
         }
 
-        [Theory]
-        [InlineData("")]
-        // Ghostscript prints more to pk's redirected output than a pipe holds.
-        [InlineData("1 1 20000 { = } for")]
-        public void StartMakesAnEncryptedPdfOfTheThreeLabelsInOrder(string printed)
+        [Fact]
+        public void StartMakesAnEncryptedPdfOfTheThreeLabelsInOrder()
         {
             string fragments = NewFolder();
             WriteFragments(fragments);
-            File.AppendAllText(Path.Combine(fragments, "tpk1.jdoe"), printed + "\n");
+            // Ghostscript prints more to pk's redirected output than a pipe holds.
+            File.AppendAllText(Path.Combine(fragments, "tpk1.jdoe"), "1 1 20000 { = } for\n");
 
             Run("timeout", "60 bash " + Path.Combine(Root, "stubs/run") + " " + fragments);
 
